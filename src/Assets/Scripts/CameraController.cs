@@ -69,6 +69,7 @@ public class CameraController : MonoBehaviour
                     interactionUI.gameObject.SetActive(false);
                     isInteracting = false;
                     onExit?.Invoke();
+                    ToggleObjectState(false);
 
                     StartCoroutine(MoveCameraToPosition(originalCameraPosition, originalCameraRotation, () =>
                     {
@@ -185,6 +186,7 @@ public class CameraController : MonoBehaviour
 
         // Activate the UI
         interactionUI.gameObject.SetActive(true);
+        ToggleObjectState(true);
     }
 
     public void AllowedToZoomOut()

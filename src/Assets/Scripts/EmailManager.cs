@@ -15,6 +15,7 @@ public class EmailManager : MonoBehaviour
         if (CanOpenNextEmail && currentEmailIndex < emails.Length)
         {
             emailSpawner.TriggerSpawnEmail(); // This will spawn the UI for the email
+            gameSequenceController.OnEmailOpened(emails[currentEmailIndex].GetEmailID()); // Play the email's voice line
             CanOpenNextEmail = false; // Prevent multiple openings
         }
     }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class EmailOpener : MonoBehaviour
 {
-    private string emailListFilePath = "C:/Users/dortenex/Sun_Hacks.io2024/Assets/EmailList.txt"; // Path to your EmailList.txt
+    private string emailListFilePath; // Path to your EmailList.txt
     private string[] emailList;
 
     public Button[] emailButtons; // Array of buttons to interact with
@@ -23,6 +23,7 @@ public class EmailOpener : MonoBehaviour
 
     private void LoadEmailList()
     {
+        emailListFilePath = Application.dataPath + "/EmailList.txt";
         if (File.Exists(emailListFilePath))
         {
             emailList = File.ReadAllLines(emailListFilePath);

@@ -22,7 +22,7 @@ public class AudioSequenceController : MonoBehaviour
             audioSource.clip = audioClips[currentAudioIndex];
             audioSource.Play();
             currentAudioIndex++;
-            Debug.Log(string.Format("Playing audio clip {0}", currentAudioIndex + 1));
+            Debug.Log(string.Format("Playing audio clip {0}", currentAudioIndex));
 
             yield return new WaitForSeconds(audioSource.clip.length);
            
