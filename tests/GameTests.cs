@@ -108,6 +108,7 @@ public class GameTests : IDisposable
         Assert.False(Cursor.visible);
         Assert.True(crosshair.activeSelf);
         Do("click", "wait 1.6");
+        Assert.True(Cursor.visible);
         controller.NotAllowedToZoomOut();
         Do("rclick", "wait 1.6");
         Assert.Equal(1.4f, camera.position.z, 3);
@@ -243,7 +244,8 @@ public class GameTests : IDisposable
         audioManager.PlaySpecificClip(2);
         audioManager.PlaySpecificClip(4);
         audioManager.PlaySpecificClip(-1);
-        Assert.Equal(new[] { "Audio: Email 1 voice" }, log.ToString().Split(Environment.NewLine).Where(line => line.StartsWith("Audio:")));
+        audioManager.PlayNextClip();
+        Assert.Equal(new[] { "Audio: Email 1 voice", "Audio: Conclusion" }, log.ToString().Split(Environment.NewLine).Where(line => line.StartsWith("Audio:")));
 
         AudioSource speaker = new GameObject("Speaker").AddComponent<AudioSource>();
         int sounds = 0;
@@ -285,11 +287,13 @@ public class GameTests : IDisposable
     public void MonitorCopiesTheScreenIntoWorldSpace()
     {
         Load("Scenes/SampleScene");
+        Camera worldCamera = new GameObject("World Camera").AddComponent<Camera>();
+        Find<DuplicateAndConvertCanvas>().worldSpaceCamera = worldCamera;
         Do("click", "wait 1.6", "send Monitor DuplicateAndConvert");
         Canvas copy = GameObject.Find("Computer Screen_Duplicate").GetComponent<Canvas>();
         Assert.Equal(2.5f, copy.transform.position.z);
         Assert.Equal(RenderMode.WorldSpace, copy.renderMode);
-        Assert.Same(Camera.main, copy.worldCamera);
+        Assert.Same(worldCamera, copy.worldCamera);
         Assert.Equal(0.01f, copy.transform.localScale.x);
         Find<DuplicateAndConvertCanvas>().worldSpaceCamera = null;
         Do("send Monitor DuplicateAndConvert");
