@@ -156,6 +156,7 @@ public class GameTests : IDisposable
         Assert.Null(GameObject.Find("Correct"));
         Assert.True(view == null);
         Assert.True((bool)Field(inboxEmail, "completed"));
+        Assert.Single(log.ToString().Split(Environment.NewLine), line => line == "Broadcasting Global Event: email0");
         Do("press Phishing");
         Assert.NotNull(GameObject.Find("Correct"));
         Assert.Null(GameObject.Find("Incorrect"));

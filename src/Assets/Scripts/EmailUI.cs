@@ -16,6 +16,7 @@ public class EmailUI : MonoBehaviour
     [SerializeField] private int templateNumber;
     [SerializeField] private string emailID;
     [SerializeField] private bool completed; // Flag to indicate if the email has been completed
+    private bool completionReported; // Set once the completion events have fired
     [SerializeField] UnityEvent onEmailCompleted;
     [SerializeField] UnityEvent onCorrect;
     [SerializeField] UnityEvent onIncorrect;
@@ -77,8 +78,8 @@ public class EmailUI : MonoBehaviour
         // Continuously update email data in the UI
         UpdateTextFields();
 
-        // Check if the email was completed; if so, update and trigger events
-        if (completed)
+        // Check if the email was completed; if so, update and trigger events once
+        if (completed && !completionReported)
         {
             if (globalEventObject != null && globalEventObject.GetComponent<GlobalEvent>() != null)
             {
@@ -87,6 +88,7 @@ public class EmailUI : MonoBehaviour
             }
 
             onEmailCompleted?.Invoke(); // Trigger the email completed event
+            completionReported = true;
         }
     }
     private void Start()
@@ -110,6 +112,7 @@ public class EmailUI : MonoBehaviour
         completed = true; // Set the email as completed
         onEmailCompleted?.Invoke(); // Trigger the email completed event
         GlobalEvent.BroadcastEvent(emailID);
+        completionReported = true;
 
     }
     public void GaveGreen()
